@@ -1,0 +1,6 @@
+#!/usr/bin/env bash
+# Installs what is missing, builds the game and runs its tests in a virtual display.
+set -euo pipefail
+cd "$(dirname "$0")"
+bash .ci/install
+ALSOFT_DRIVERS=null xvfb-run -a dotnet test tests/GameTests
