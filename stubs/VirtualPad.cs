@@ -18,7 +18,8 @@ namespace Microsoft.Xna.Framework.Input
         /// <summary>Buttons held without their keys, by SDL's button number.</summary>
         public readonly bool[] Held = new bool[15];
 
-        private IntPtr joystick;
+        // One virtual controller serves every game of the process: MonoGame sees four pads at most.
+        private static IntPtr joystick;
 
         public VirtualPad(Game game) : base(game)
         {
@@ -26,6 +27,10 @@ namespace Microsoft.Xna.Framework.Input
 
         public override void Initialize()
         {
+            if (joystick != IntPtr.Zero)
+            {
+                return;
+            }
             int index = SDL_JoystickAttachVirtual(1, 6, Held.Length, 0);
             if (index < 0)
             {
