@@ -1316,6 +1316,7 @@ namespace OneNightYouCrazy
                                 else if (wolf_location == final_target && my_camera != "kill_cam" && my_camera != "dead_cam" && my_camera != "doom_closet")
                                 {
                                     multiplayer_kill = true;
+                                    change_camera = change_camera || my_camera != old_camera;
                                     my_camera = old_camera;
                                     wolf_destination = my_camera;
 
@@ -1656,18 +1657,18 @@ namespace OneNightYouCrazy
                                         {
                                             if (wolf_destination == "basement")
                                             {
-                                                this.determine_screen(6, 6, 19);
+                                                this.determine_screen(0, 6, 19);
                                             }
                                             else
                                             {
-                                                _contentLoader.camera_shots[6] = 6;
+                                                _contentLoader.camera_shots[0] = 6;
                                             }
                                         }
                                         else
                                         {
                                             if (my_camera != "kill_cam")
                                             {
-                                                _contentLoader.camera_shots[6] = 0;
+                                                _contentLoader.camera_shots[0] = 6;
                                             }
                                         }
                                     }
@@ -3334,6 +3335,7 @@ namespace OneNightYouCrazy
                             final_target = "dead_cam";
                             old_camera = "kill_cam";
                             camera_index = 0;
+                            change_camera = false;
 
                             screen_shake = true;
                             red_screen = 1;
