@@ -206,5 +206,27 @@ namespace GameTests
                 yield return Until(() => Get<Vector2>("teddy_head_pos").Y == Get<int>("menu_option") * 40 + 160, "the cursor");
             }
         }
+
+        /// <summary>Starts Single Player on the kitchen's computer and waits for the first room.</summary>
+        public IEnumerable SinglePlayer()
+        {
+            yield return Enter("kitchen");
+            yield return Look(5);
+            yield return Go(VirtualPad.A, "dcomputer");
+            yield return Menu(0);
+            yield return Press(VirtualPad.A);
+            Assert.True(Get<bool>("real_game"));
+            yield return Until(() => !Game1.black_screen && !Game1.change_camera, "the match");
+        }
+
+        /// <summary>Waits through the kill and the fade until the match has ended.</summary>
+        public IEnumerable Death()
+        {
+            yield return Until(() => Game1.my_camera == "kill_cam" || Game1.my_camera == "doom_closet", "the kill", 3000);
+            Assert.Equal(1f, Get<float>("red_screen"));
+            Assert.True(Get<bool>("screen_shake"));
+            yield return Until(() => !Get<bool>("real_game"), "the end of the match");
+            yield return Until(() => !Game1.black_screen && !Game1.change_camera, "the house again");
+        }
     }
 }
