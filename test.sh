@@ -3,4 +3,4 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 bash .ci/install
-ALSOFT_DRIVERS=null xvfb-run -a dotnet test tests/GameTests
+STORAGE_DEVICE="$(mktemp -d)" ALSOFT_DRIVERS=null xvfb-run -a dotnet test tests/GameTests

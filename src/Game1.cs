@@ -1188,6 +1188,7 @@ namespace OneNightYouCrazy
                                     {
                                         DoLoadGame();
                                     }
+                                    saveThread.LoadingDone = saveThread.SavingDone = false;
 
                                     is_saving = 2;
                                     this.saveOngoing = false;

@@ -23,7 +23,6 @@ namespace OneNightYouCrazy
 
         public void Save(ContentManager content, StorageDevice device)
         {
-            SavingDone = false;
             using (StorageContainer container = device.OpenContainer(ContainerName))
             using (Stream stream = container.OpenFile(FileName, FileMode.Create))
             {
@@ -37,7 +36,6 @@ namespace OneNightYouCrazy
         /// </summary>
         public void Load(ContentManager content, StorageDevice device)
         {
-            LoadingDone = false;
             Game1.SaveGameData data = new Game1.SaveGameData();
             using (StorageContainer container = device.OpenContainer(ContainerName))
             {
