@@ -482,6 +482,7 @@ namespace OneNightYouCrazy
             part_locations[2] = -1;
             found_parts = 0;
             am_wolf = false;
+            joining_match = 2;
             spawn_random_room();
 
             for (int i = 0; i < 19; i++)
