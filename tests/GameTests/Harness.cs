@@ -65,6 +65,8 @@ namespace GameTests
             Harness harness = new Harness(game, pad, script);
             game.Components.Add(harness);
             game.Run();
+            // The game has quit: it leaves its match, as it would on the network.
+            harness.Get<Microsoft.Xna.Framework.Net.NetworkSession>("networkSession")?.Dispose();
             if (harness.failure != null)
             {
                 throw new Exception("The script failed", harness.failure);
