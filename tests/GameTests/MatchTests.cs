@@ -117,20 +117,26 @@ namespace GameTests
             Assert.Equal(3, h.Get<int>("total_been_eaten"));
         }
 
-        [Fact]
-        public void WalkingIntoTheWolfsRoomKills()
+        /// <summary>Starts a match with the wolf outside and holds Forward at the dining room's door to the kitchen.</summary>
+        private static IEnumerable AtTheKitchenDoor(Harness h)
         {
-            Harness.Play(h => WalkIntoTheWolf(h));
-        }
-
-        private static IEnumerable WalkIntoTheWolf(Harness h)
-        {
-            yield return h.Boot();
             yield return h.SinglePlayer();
             h.Set("wolf_decision_timer", 1001);
             yield return h.Enter("dining");
             yield return h.Look(2);
             h.Pad.Held[VirtualPad.DPadUp] = true;
+        }
+
+        [Fact]
+        public void WalkingIntoTheWolfOrOutOfTimeAtADoorKills()
+        {
+            Harness.Play(h => AtADoor(h));
+        }
+
+        private static IEnumerable AtADoor(Harness h)
+        {
+            yield return h.Boot();
+            yield return AtTheKitchenDoor(h);
             yield return h.Until(() => h.Game1.my_camera == "dining_to_kitchen" && !h.Game1.change_camera, "the walk");
             h.Pad.Held[VirtualPad.DPadUp] = false;
             // The wolf arrives in the kitchen during the walk.
@@ -139,29 +145,14 @@ namespace GameTests
             h.Set("wolf_decision_timer", 700);
             yield return h.Death();
             Assert.Equal(1, h.Get<int>("total_been_eaten"));
-        }
-
-        [Fact]
-        public void TheClockRunningOutAsADoorIsTakenKills()
-        {
-            Harness.Play(h => TimeOutAtTheDoor(h));
-        }
-
-        private static IEnumerable TimeOutAtTheDoor(Harness h)
-        {
-            yield return h.Boot();
-            yield return h.SinglePlayer();
-            h.Set("wolf_decision_timer", 1001);
-            yield return h.Enter("dining");
-            yield return h.Look(2);
-            h.Pad.Held[VirtualPad.DPadUp] = true;
+            yield return AtTheKitchenDoor(h);
             // The clock runs out on the tick that Forward is taken.
             yield return h.Until(() => h.Game1.time_between == 9.5f, "the door");
             h.Set("time_remaining", 0);
             yield return null;
             h.Pad.Held[VirtualPad.DPadUp] = false;
             yield return h.Death();
-            Assert.Equal(1, h.Get<int>("total_been_eaten"));
+            Assert.Equal(2, h.Get<int>("total_been_eaten"));
         }
 
         [Fact]
