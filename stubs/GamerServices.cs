@@ -52,11 +52,6 @@ namespace Microsoft.Xna.Framework.GamerServices
             PlayerIndex = playerIndex;
         }
 
-        public override string ToString()
-        {
-            return Gamertag;
-        }
-
         internal static SignedInGamer Get(PlayerIndex playerIndex)
         {
             return signedIn[(int)playerIndex];
