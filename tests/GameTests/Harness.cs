@@ -18,6 +18,9 @@ namespace GameTests
     /// </summary>
     public class Harness : GameComponent
     {
+        /// <summary>The eight rooms of the house.</summary>
+        public static readonly string[] Rooms = { "kitchen", "family", "dining", "dhall", "uhall", "basement", "bedroom", "office" };
+
         public readonly Game1 Game1;
         public readonly VirtualPad Pad;
         public readonly HashSet<string> Messages = new HashSet<string>();

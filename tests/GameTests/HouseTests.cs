@@ -9,8 +9,6 @@ namespace GameTests
 {
     public class HouseTests
     {
-        private static readonly string[] rooms = { "kitchen", "family", "dining", "dhall", "uhall", "basement", "bedroom", "office" };
-
         [Fact]
         public void TitleThenAPicksThePlayerAndShowsTheLoadingScreen()
         {
@@ -47,7 +45,7 @@ namespace GameTests
             yield return null;
             Assert.InRange(black.Elapsed.TotalSeconds, 1.5, 2.5);
             Assert.True(h.Game1.fading_in);
-            Assert.Contains(h.Game1.my_camera, rooms);
+            Assert.Contains(h.Game1.my_camera, Harness.Rooms);
             Assert.Equal(h.Loader.camera_shots[h.Game1.camera_index], h.Game1.looking_at);
         }
 

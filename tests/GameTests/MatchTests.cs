@@ -7,8 +7,6 @@ namespace GameTests
 {
     public class MatchTests
     {
-        private static readonly string[] rooms = { "kitchen", "family", "dining", "dhall", "uhall", "basement", "bedroom", "office" };
-
         [Fact]
         public void ASinglePlayerMatchEndsInBuildingTheTeddy()
         {
@@ -32,7 +30,7 @@ namespace GameTests
             {
                 // The wolf rests outside while the part is searched for.
                 h.Set("wolf_decision_timer", 1001);
-                foreach (string room in rooms)
+                foreach (string room in Harness.Rooms)
                 {
                     yield return h.Enter(room);
                     if (h.Loader.camera_shots.Contains(part))
@@ -56,7 +54,7 @@ namespace GameTests
             Assert.Equal(1, h.Get<int>("total_teddy_built"));
             yield return h.Until(() => !h.Get<bool>("real_game"), "the fade");
             yield return h.Until(() => !h.Game1.black_screen, "the house again");
-            Assert.Contains(h.Game1.my_camera, rooms);
+            Assert.Contains(h.Game1.my_camera, Harness.Rooms);
         }
 
         [Fact]
