@@ -1237,7 +1237,7 @@ namespace OneNightYouCrazy
                     if (!this.black_screen)
                     {
                         //JOINED A GAME!
-                        if (!real_game && joining_match < 2)
+                        if (!real_game && joining_match < 2 && networkSession != null)
                         {
                             if (myGamer != null && !Guide.IsTrialMode)
                             {

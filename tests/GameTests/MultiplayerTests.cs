@@ -165,6 +165,8 @@ namespace GameTests
             yield return h.Press(VirtualPad.DPadRight);
             Assert.Equal("Other", listed[h.Get<int>("selectedSessionIndex")].HostGamertag);
             yield return h.Press(VirtualPad.DPadLeft);
+            // The network's update timer is due, as it often is at the game's own 60 Hz step.
+            h.Set("timer", h.Get<float>("delay"));
             yield return h.Press(VirtualPad.A);
             yield return h.Until(() => h.Get<bool>("am_wolf"), "the join");
             other.Dispose();
