@@ -588,12 +588,12 @@ namespace OneNightYouCrazy
             saveThread.Save_Data.total_teddy_built = total_teddy_built;
             saveThread.Save_Data.total_been_eaten = total_been_eaten;
         }
-        /// <summary>
-        /// Only xp is restored on load.
-        /// </summary>
         public void DoLoadGame()
         {
             xp = saveThread.Save_Data.xp;
+            total_wolf_kills = saveThread.Save_Data.total_wolf_kills;
+            total_teddy_built = saveThread.Save_Data.total_teddy_built;
+            total_been_eaten = saveThread.Save_Data.total_been_eaten;
         }
         /***END LOCAL STORAGE***/
  

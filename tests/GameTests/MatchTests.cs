@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -7,6 +9,12 @@ namespace GameTests
 {
     public class MatchTests
     {
+        /// <summary>Each game starts from a profile with no save, so its totals count from 0.</summary>
+        public MatchTests()
+        {
+            Environment.SetEnvironmentVariable("STORAGE_DEVICE", Path.Combine(Path.GetTempPath(), "storage-" + Guid.NewGuid()));
+        }
+
         [Fact]
         public void ASinglePlayerMatchEndsInBuildingTheTeddy()
         {

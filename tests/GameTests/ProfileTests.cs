@@ -79,6 +79,7 @@ namespace GameTests
         {
             yield return h.Boot();
             yield return Loaded(h, 260);
+            Assert.Equal(1, h.Get<int>("total_teddy_built"));
         }
 
         [Fact]
