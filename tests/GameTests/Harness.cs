@@ -68,6 +68,9 @@ namespace GameTests
             Harness harness = new Harness(game, pad, script);
             game.Components.Add(harness);
             game.Run();
+            // The pad outlives its game: the next game starts with its buttons up.
+            Array.Clear(pad.Held);
+            pad.Update(null);
             // The game has quit: it leaves its match, as it would on the network.
             harness.Get<Microsoft.Xna.Framework.Net.NetworkSession>("networkSession")?.Dispose();
             if (harness.failure != null)
