@@ -706,8 +706,8 @@ namespace OneNightYouCrazy
                 gamer.ReceiveData(packetReader, out sender);
 
                 // Packets from local gamers are skipped, since the local side already holds that
-                // state.
-                if (!sender.IsLocal)
+                // state, and so are packets from gamers who have left (sender is null).
+                if (sender != null && !sender.IsLocal)
                 {
                     bool bDone = false;
                     while (!bDone)

@@ -2,8 +2,9 @@
 // does not have. It works inside one process: each NetworkSession is one machine's view of a
 // match. A PlayerMatch is found while its properties match the search and joined while it has a
 // free slot; joins and leaves are told to the other members on their next Update; what a gamer
-// sends reaches every other gamer of the match, in order. Once the host has left, the match is
-// over: the other members' Update and SendData throw, and their session is disposed.
+// sends reaches every other gamer of the match, in order, with no sender once that gamer has
+// left. Once the host has left, the match is over: the other members' Update and SendData throw,
+// and their session is disposed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -137,7 +138,7 @@ namespace Microsoft.Xna.Framework.Net
         {
             KeyValuePair<NetworkSession, byte[]> packet = inbox.Dequeue();
             reader.SetPacket(packet.Value);
-            sender = session.GamerOf(packet.Key);
+            sender = session.Members.Contains(packet.Key) ? session.GamerOf(packet.Key) : null;
         }
 
         public void SendData(PacketWriter writer, SendDataOptions options)

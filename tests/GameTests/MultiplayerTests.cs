@@ -111,9 +111,12 @@ namespace GameTests
             found = NetworkSession.Find(NetworkSessionType.PlayerMatch, wolfGamer, Open());
             wolf = NetworkSession.Join(found[found.Count - 1]);
             yield return h.Until(() => !h.Get<bool>("AI_WOLF"), "the second join");
+            // Its last record arrives after it has left, with no sender, and the match goes on.
+            SendWolf(wolf, 8, 8, 0);
             wolf.Dispose();
             yield return h.Until(() => h.Messages.Contains("Wolfie left the wolf."), "the wolf to leave");
             Assert.True(h.Get<bool>("AI_WOLF"));
+            Assert.True(h.Get<bool>("real_game"));
         }
 
         /// <summary>Hosts as the human in the kitchen, a record a frame, until the condition holds.</summary>
