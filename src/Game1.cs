@@ -3704,7 +3704,7 @@ namespace OneNightYouCrazy
                 {
                     // Messages move up and fade during the second half of each 50-tick life. Only
                     // the top message fades out, dropping by 0.02 opacity per tick.
-                    if(mpmessage_life%50 > 24 && mpmessage_life <= 49){
+                    if(mpmessage_life%50 <= 24 && mpmessage_life <= 49){
                         spriteBatch.DrawString(font, mpmessages[i], new Vector2(400-font.MeasureString(mpmessages[i]).X/2, 200+i*25), Color.Red * .85f);
                     }else if(i == 0){    //IF YOU'RE THE FIRST MESSAGE, YOU MUST FADE OFF
                         spriteBatch.DrawString(font, mpmessages[i], new Vector2(400-font.MeasureString(mpmessages[i]).X/2, (200+i*25)-(mpmessage_life-25)), Color.Red * (.85f - mpmessage_life*.02f));
