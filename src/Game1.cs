@@ -3105,6 +3105,10 @@ namespace OneNightYouCrazy
                                                 // hides the match from new wolves.
                                                 properties[0] = 1;
 
+                                                if (availableSessions != null)
+                                                {
+                                                    availableSessions.Dispose();
+                                                }
                                                 availableSessions =
                                                         NetworkSession.Find(NetworkSessionType.PlayerMatch,
                                                                             1, properties);
